@@ -30,7 +30,7 @@ namespace TeltaTro.MelsaNex.MIDisplayRssFeed
                     regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryRoot, false);
                     break;
                 default:
-                    throw new System.InvalidOperationException("parameter registryRoot must be either \"HKLM\" or \"HKCU\"");
+                    throw new System.InvalidOperationException("parameter hive_HKLM_or_HKCU must be either \"HKLM\" or \"HKCU\"");
             }
 
             bool bRet = false;
@@ -71,7 +71,7 @@ namespace TeltaTro.MelsaNex.MIDisplayRssFeed
                     regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(registryRoot);
                     break;
                 default:
-                    throw new System.InvalidOperationException("parameter registryRoot must be either \"HKLM\" or \"HKCU\"");
+                    throw new System.InvalidOperationException("parameter hive_HKLM_or_HKCU must be either \"HKLM\" or \"HKCU\"");
             }
 
             if (regKey != null)
@@ -103,7 +103,7 @@ namespace TeltaTro.MelsaNex.MIDisplayRssFeed
                     regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryRoot, true);
                     break;
                 default:
-                    throw new System.InvalidOperationException("parameter registryRoot must be either \"HKLM\" or \"HKCU\"");
+                    throw new System.InvalidOperationException("parameter hive_HKLM_or_HKCU must be either \"HKLM\" or \"HKCU\"");
             }
 
             if (regKey != null)
@@ -132,7 +132,7 @@ namespace TeltaTro.MelsaNex.MIDisplayRssFeed
                     regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryRoot, false);
                     break;
                 default:
-                    throw new System.InvalidOperationException("parameter registryRoot must be either \"HKLM\" or \"HKCU\"");
+                    throw new System.InvalidOperationException("parameter hive_HKLM_or_HKCU must be either \"HKLM\" or \"HKCU\"");
             }
 
             Object oRet = null;
