@@ -5,7 +5,7 @@ namespace TeltaTro.MelsaNex.MIDisplayRssFeed.Tests
     using Xunit;
 
     /// <summary>
-    /// Tests of the registry jobs of <see cref="RegUtils"/>, each under a key of its own that is removed at the end.
+    /// Tests of the registry methods of <see cref="RegUtils"/>, each under a key of its own that is removed at the end.
     /// </summary>
     public class RegUtilsTests : IDisposable
     {
